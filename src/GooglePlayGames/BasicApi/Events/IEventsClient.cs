@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace GooglePlayGames.BasicApi.Events
+{
+    /// <summary>
+    /// Fetch results arrive through callbacks with a ResponseStatus. Steps are unsigned, so
+    /// negative increments cannot be passed.
+    /// </summary>
+    public interface IEventsClient
+    {
+        void FetchAllEvents(DataSource source, Action<ResponseStatus,
+                                               List<IEvent>> callback);
+
+        void FetchEvent(DataSource source, string eventId,
+                        Action<ResponseStatus, IEvent> callback);
+
+        void IncrementEvent(string eventId, uint stepsToIncrement);
+    }
+}
