@@ -171,7 +171,7 @@ public class Enemy : MonoBehaviour
             referenceController.CTR_Level.CurrentEnemyLevelController.Enemies_CheckWaveEnd(this); //Check if last enemy killed
             EnemyAnimationController.EnableAnimation(AnimationType.Dead); //Dead animations
 
-            referenceController.CTR_Sound.PlaySound(transform.position, UnityEngine.Random.value < 0.5f ? SoundName.Enemy_Response_Hit_01 : SoundName.Enemy_Response_Hit_02, 1f);
+            referenceController.CTR_Sound.PlaySound(transform.position, UnityEngine.Random.value < 0.5f ? SoundName.Enemy_GetDamage_1 : SoundName.Enemy_GetDamage_2, 1f);
         }
     }
 

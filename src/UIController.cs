@@ -149,7 +149,7 @@ public class UIController : MonoBehaviour
         referenceController.CTR_Player.IsReloading = true;
         referenceController.Player_WeaponController.IsReloading = true;
 
-        referenceController.Player_AnimationController.EnableAnimation(Assets.Scripts.Controllers.PlayerAnimationType.ReloadStart);
+        referenceController.Player_AnimationController.EnableAnimation(PlayerAnimationType.ReloadStart);
     }
     #endregion
 

@@ -80,9 +80,9 @@ public class WeaponSelectionPanel : MonoBehaviour {
         SelectedWeapon.UnlockWeapon();
         UpdateItemData();
         referenceController.GameSave_ScriptableObject.Rifle_UnlockById(SelectedWeapon.CurrentWeaponData.WeaponId);
-        coinsAmount.text = referenceController.GameSave_ScriptableObject.PlayerCoins.ToString();
         goButton.gameObject.SetActive(SelectedWeapon.IsUnlocked);
         referenceController.GameSave_ScriptableObject.SetPlayerCoins(referenceController.GameSave_ScriptableObject.PlayerCoins - SelectedWeapon.CurrentWeaponData.WeaponUnlockCost, true);
+        coinsAmount.text = referenceController.GameSave_ScriptableObject.PlayerCoins.ToString();
     }
 
     /// <summary>
