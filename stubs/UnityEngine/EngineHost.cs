@@ -304,7 +304,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (!IsEngineType(t) && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
                     f.SetValue(target, CopyValue(f.GetValue(source), map));
                 }
