@@ -80,8 +80,10 @@ public class Host
     {
         var target = Active(name).FirstOrDefault();
         if (target == null) return false;
-        if (down) target.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData(null));
-        else target.GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData(null));
+        if (down)
+            foreach (var handler in target.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData(null));
+        else
+            foreach (var handler in target.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData(null));
         return true;
     }
 

@@ -147,6 +147,9 @@ public partial class Scene
         }
         scroll.PrevButton = Btn("Button_Previous", view.transform, scroll.Previous);
         scroll.NextButton = Btn("Button_NextPage", view.transform, scroll.Next);
+        scroll.PrevButton.onClick.AddPersistentListener(shop.UpdateBullets);
+        scroll.NextButton.onClick.AddPersistentListener(shop.UpdateBullets);
+        view.AddComponent<UnityEngine.EventSystems.EventTrigger>().pointerUp.AddPersistentListener(shop.UpdateBullets);
         scroll.PrevButtonImage = scroll.PrevButton.GetComponent<Image>();
         scroll.NextButtonImage = scroll.NextButton.GetComponent<Image>();
         var pages = Ui("Pages", panel.transform).transform;

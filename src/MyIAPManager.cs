@@ -53,7 +53,7 @@ public class MyIAPManager : MonoBehaviour, IStoreListener {
     /// </summary>
     /// <returns></returns>
     private IEnumerator LoadProducts() {
-        ShopItems = ReferenceController.Instance.Panel_Shop.GetComponentsInChildren<ShopItem>();
+        ShopItems = ReferenceController.Instance.Panel_Shop.GetComponentsInChildren<ShopItem>(true);
 
         for (int i = 0; i < ShopItems.Length; i++) {
             ShopProduct currentShopProduct = ReferenceController.Instance.ShopData_ScriptableObject.products[i];

@@ -20,7 +20,7 @@ namespace UnityEngine
         static List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static float fixedAccumulator;
-        static List<Action> pending = new List<Action>();
+        static List<KeyValuePair<Action, float>> pending = new List<KeyValuePair<Action, float>>();
 
         /// <summary>Folder of PlayerPrefs and saved games (Application.persistentDataPath).</summary>
         public static string DataPath = ".";
@@ -29,8 +29,8 @@ namespace UnityEngine
 
         public static void NameLayer(int layer, string layerName) { LayerMask.names[layer] = layerName; }
 
-        /// <summary>Runs an action at the next frame, as services answer the main thread.</summary>
-        public static void Later(Action action) { pending.Add(action); }
+        /// <summary>Runs an action at the first frame after delay seconds of real time, as services answer the main thread.</summary>
+        public static void Later(Action action, float delay = 0f) { pending.Add(new KeyValuePair<Action, float>(action, Time.realtimeSinceStartup + delay)); }
 
         public static void Touch(int fingerId, float x, float y) { Input.Press(fingerId, new Vector2(x, y)); }
         public static void Lift(int fingerId) { Input.Release(fingerId); }
@@ -40,9 +40,12 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Time.BeginFrame(FrameTime);
-            var answers = pending;
-            pending = new List<Action>();
-            foreach (var action in answers) action();
+            foreach (var answer in pending.ToArray())
+                if (answer.Value < Time.realtimeSinceStartup)
+                {
+                    pending.Remove(answer);
+                    answer.Key();
+                }
             RunStarts();
             fixedAccumulator += Time.deltaTime;
             while (Time.timeScale > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-5f)

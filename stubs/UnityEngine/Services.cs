@@ -121,7 +121,7 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    /// <summary>The store: answers a frame later, as a store service does.</summary>
+    /// <summary>The store: initialization answers after a second, purchases a frame later, as a store service does.</summary>
     public static class UnityPurchasing
     {
         static bool approveNext;
@@ -133,7 +133,7 @@ namespace UnityEngine.Purchasing
         {
             approveNext = false;
             var store = new Store { listener = listener, products = new ProductCollection { all = builder.products.ToArray() } };
-            EngineHost.Later(() => listener.OnInitialized(store, store));
+            EngineHost.Later(() => listener.OnInitialized(store, store), 1f);
         }
 
         class Store : IStoreController, IExtensionProvider, IAppleExtensions

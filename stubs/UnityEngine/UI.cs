@@ -35,6 +35,13 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
     }
 
+    /// <summary>Stand-in for the scene's event trigger: calls its listeners on pointer up.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerUpHandler
+    {
+        public Events.UnityEvent pointerUp = new Events.UnityEvent();
+        public void OnPointerUp(PointerEventData eventData) { pointerUp.Invoke(); }
+    }
+
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 }
