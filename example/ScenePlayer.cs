@@ -22,11 +22,10 @@ public partial class Scene
         body.radius = 0.4f;
         body.center = new Vector3(0, 1.3f, 0);
 
-        // The aim point pitches between 5 and 85 degrees; the camera under it looks level at 45.
+        // The sniper stands above the levels' floor: the aim point pitches down between 5 and 85 degrees.
         var aimPoint = Obj("AimPoint", Player.transform, new Vector3(0, 2.2f, 0)).transform;
-        aimPoint.localRotation = Quaternion.Euler(45, 0, 0);
+        aimPoint.localRotation = Quaternion.Euler(30, 0, 0);
         var mainCamera = Obj("MainCamera", aimPoint).AddComponent<Camera>();
-        mainCamera.transform.localRotation = Quaternion.Euler(-45, 0, 0);
         var gunCamera = Obj("GunCamera", mainCamera.transform).AddComponent<Camera>();
         var hands = Obj("Hands", gunCamera.transform).AddComponent<Animation>();
         foreach (var clip in new[] { "Idle", "Walk", "Shoot", "ReloadStart", "ReloadEnd" })

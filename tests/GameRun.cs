@@ -48,6 +48,33 @@ public sealed class GameRun
         return this;
     }
 
+    /// <summary>Starts a level through the menus as a player does; later levels are opened first.</summary>
+    public static GameRun Level(int index, Action<GameRun> setup = null, bool cheats = false)
+    {
+        var run = Start().Do("wait 0.1");
+        if (cheats)
+        {
+            PlayerPrefs.SetInt("Cheats", 1);
+            run = run.Restart().Do("wait 0.1");
+        }
+        run.Save.Level_Opened = index;
+        run.Do("click Button_Close", "click Button_Play", "click Button_Go", "click LevelItem(Clone) " + (index + 1));
+        if (setup != null) setup(run);
+        return run.Do("click Button_Next");
+    }
+
+    /// <summary>Turns the player round, away from the enemies in front of the spawn.</summary>
+    public GameRun TurnAway()
+    {
+        Scene.Player.transform.rotation = Quaternion.Euler(0, 180, 0);
+        return this;
+    }
+
+    public Enemy Enemy(string name)
+    {
+        return Refs.CTR_Level.CurrentEnemyLevelController.EnemyList.Single(e => e.name == name);
+    }
+
     public string Screen()
     {
         var text = new StringWriter();

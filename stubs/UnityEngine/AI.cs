@@ -1,5 +1,6 @@
 // Stand-in for the engine's navigation: no navmesh, every path is complete, and the agent moves in
-// a straight line toward its destination at speed, turning at angularSpeed.
+// a straight line over the ground (its height kept) toward its destination at speed, turning at
+// angularSpeed.
 using System;
 
 namespace UnityEngine.AI
@@ -18,7 +19,9 @@ namespace UnityEngine.AI
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
 
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
+        public float remainingDistance { get { return hasPath ? Flat(destination - transform.position).magnitude : 0f; } }
+
+        static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
 
         public void ResetPath() { hasPath = false; }
 
@@ -38,10 +41,9 @@ namespace UnityEngine.AI
         internal override void EngineUpdate()
         {
             if (!enabled || !hasPath) return;
-            var step = destination - transform.position;
-            var flat = new Vector3(step.x, 0f, step.z);
-            if (angularSpeed > 0f && flat.magnitude > 0.01f)
-                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
+            var step = Flat(destination - transform.position);
+            if (angularSpeed > 0f && step.magnitude > 0.01f)
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(step), angularSpeed * Time.deltaTime);
             transform.position += Vector3.ClampMagnitude(step, speed * Time.deltaTime);
         }
     }

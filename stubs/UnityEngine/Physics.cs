@@ -75,12 +75,12 @@ namespace UnityEngine
 
         internal override Vector3 Size { get { return new Vector3(radius * 2f, height, radius * 2f); } }
 
-        /// <summary>Moves by motion; a downward move stops on the top of a solid collider below.</summary>
+        /// <summary>Moves by motion; a downward move stops on the top of a solid collider within its lower half.</summary>
         public void Move(Vector3 motion)
         {
             var p = transform.position + motion;
             var bottom = p.y + center.y - height / 2f;
-            var before = bottom - motion.y;
+            var reach = bottom + Math.Max(height / 2f, stepOffset - motion.y);
             isGrounded = false;
             if (motion.y <= 0f)
             {
@@ -90,7 +90,7 @@ namespace UnityEngine
                     if (c == this || c.isTrigger || !c.Live || c.gameObject == gameObject) continue;
                     c.Bounds(out var min, out var max);
                     if (p.x < min.x || p.x > max.x || p.z < min.z || p.z > max.z) continue;
-                    if (max.y <= before + stepOffset && max.y >= bottom && max.y > best) best = max.y;
+                    if (max.y <= reach && max.y >= bottom && max.y > best) best = max.y;
                 }
                 if (best > float.NegativeInfinity)
                 {
@@ -147,7 +147,7 @@ namespace UnityEngine
                     if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject) continue;
                     a.Bounds(out var amin, out var amax);
                     b.Bounds(out var bmin, out var bmax);
-                    if (amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z)
+                    if (amin.x < bmax.x && amax.x > bmin.x && amin.y < bmax.y && amax.y > bmin.y && amin.z < bmax.z && amax.z > bmin.z)
                         now.Add((a, b));
                 }
             foreach (var pair in now)
