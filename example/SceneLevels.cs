@@ -40,7 +40,7 @@ public partial class Scene
     {
         var level = Level("Level_Warehouse", levels, out var enemies);
         MapItem(Trigger("ProtectionPoint", level, new Vector3(0, 1.1f, 2.5f), TriggerType.Protection), UIMiniMapType.Point, 0);
-        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 30), Wave(level, waveEnemy, 35) });
+        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 30, 2), Wave(level, waveEnemy, 35, 4) });
         return level;
     }
 
@@ -48,7 +48,7 @@ public partial class Scene
     {
         var level = Level("Level_Bridge", levels, out var enemies);
         MapItem(Trigger("CapturePoint", level, new Vector3(0, 1.1f, 2.5f), TriggerType.Capture), UIMiniMapType.Point, 0);
-        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 35) });
+        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 35, 2) });
         return level;
     }
 
@@ -65,8 +65,11 @@ public partial class Scene
         return level.transform;
     }
 
-    /// <summary>A wave of two, one at a time, from two spawn points at distance z, with a barrier between waves.</summary>
-    static EnemyWave Wave(Transform level, Enemy prefab, float z)
+    /// <summary>
+    /// A wave of two, one at a time, from two spawn points at distance z, with a barrier between waves.
+    /// The controller counts kills over all waves, so a wave's total counts the waves before it too.
+    /// </summary>
+    static EnemyWave Wave(Transform level, Enemy prefab, float z, int total)
     {
         return new EnemyWave
         {
@@ -75,7 +78,7 @@ public partial class Scene
             EnemyPrefabs = new List<Enemy> { prefab },
             WaveEnemyData = new InitialEnemyData { LifePoints = 50, CoinsCost = 5, DistanceSee = 40, DistanceShoot = 32, AimVerticalAngle = 45, RaycastDelay = 0.2f },
             NextWaveDelay = 3,
-            WaveEnemiesAmount = 2,
+            WaveEnemiesAmount = total,
             InitialEnemiesAmount = 1
         };
     }

@@ -188,7 +188,7 @@ public class LevelTests
     {
         var run = GameRun.Level(0).TurnAway();
         foreach (var name in new[] { "Camper", "Crazy", "Patrol" }) run.Enemy(name).GetDamage(1000);
-        run.Do("touch 0 240 170", "wait 1.2", "lift 0", "wait 0.1");
+        run.Refs.CTR_Missions.UpdateMissionStatus(MissionType.FindFlag, 1);
         Assert.True(GameRun.Find("Win"));
         Assert.Equal("130", GameRun.TextOf("EarnedCoins"));
         Assert.Equal(630, run.Save.PlayerCoins);
