@@ -40,7 +40,7 @@ public partial class Scene
     {
         var level = Level("Level_Warehouse", levels, out var enemies);
         MapItem(Trigger("ProtectionPoint", level, new Vector3(0, 1.1f, 2.5f), TriggerType.Protection), UIMiniMapType.Point, 0);
-        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 30, 2), Wave(level, waveEnemy, 35, 4) });
+        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 2), Wave(level, waveEnemy, 4) });
         return level;
     }
 
@@ -48,7 +48,7 @@ public partial class Scene
     {
         var level = Level("Level_Bridge", levels, out var enemies);
         MapItem(Trigger("CapturePoint", level, new Vector3(0, 1.1f, 2.5f), TriggerType.Capture), UIMiniMapType.Point, 0);
-        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 35, 2) });
+        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 2) });
         return level;
     }
 
@@ -66,15 +66,15 @@ public partial class Scene
     }
 
     /// <summary>
-    /// A wave of two, one at a time, from two spawn points at distance z, with a barrier between waves.
+    /// A wave of two, one at a time, from two spawn points in the spawn's line of sight, with a barrier between waves.
     /// The controller counts kills over all waves, so a wave's total counts the waves before it too.
     /// </summary>
-    static EnemyWave Wave(Transform level, Enemy prefab, float z, int total)
+    static EnemyWave Wave(Transform level, Enemy prefab, int total)
     {
         return new EnemyWave
         {
-            BetweanWavesColliders = new List<Transform> { Box("WaveBarrier", level, new Vector3(0, Floor + 1, z - 5), new Vector3(10, 2, 1), LayerEnvironment).transform },
-            WaveSpawnPoints = new List<Transform> { Obj("WaveSpawn", level, new Vector3(-5, Floor, z)).transform, Obj("WaveSpawn", level, new Vector3(5, Floor, z)).transform },
+            BetweanWavesColliders = new List<Transform> { Box("WaveBarrier", level, new Vector3(0, Floor + 1, 25), new Vector3(10, 2, 1), LayerEnvironment).transform },
+            WaveSpawnPoints = new List<Transform> { Obj("WaveSpawn", level, new Vector3(0, Floor, 35)).transform, Obj("WaveSpawn", level, new Vector3(0, Floor, 36)).transform },
             EnemyPrefabs = new List<Enemy> { prefab },
             WaveEnemyData = new InitialEnemyData { LifePoints = 50, CoinsCost = 5, DistanceSee = 40, DistanceShoot = 32, AimVerticalAngle = 45, RaycastDelay = 0.2f },
             NextWaveDelay = 3,

@@ -62,10 +62,10 @@ public class ObjectiveTests
     [Fact]
     public void J27_ProtectionWavesSpawnUntilTheLastWaveEnds()
     {
-        var run = GameRun.Level(1).Do("touch 0 240 370", "wait 1.2", "lift 0", "wait 0.1");
+        var run = GameRun.Level(1).Do("touch 0 240 370", "wait 0.8", "lift 0").TurnAway().Do("wait 0.1");
         Assert.Equal("1 / 2", GameRun.TextOf("WaveText"));
         var first = LiveWaveEnemies().Single();
-        Assert.Contains(new[] { -5f, 5f }, x => System.Math.Abs(first.transform.position.x - x) < 6f);
+        Assert.Equal(0f, first.transform.position.x, 1);
         first.GetDamage(1000);
         run.Do("wait 0.1");
         LiveWaveEnemies().Single().GetDamage(1000);
@@ -84,7 +84,7 @@ public class ObjectiveTests
     [Fact]
     public void J28_CaptureCountsDownWhileInsideTheArea()
     {
-        var run = GameRun.Level(2, cheats: true).Do("touch 0 240 370", "wait 0.8", "lift 0", "wait 2");
+        var run = GameRun.Level(2, cheats: true).Do("touch 0 240 370", "wait 0.8", "lift 0").TurnAway().Do("wait 2");
         Assert.True(run.Refs.Panel_PointCapture.IsTimerEnabled);
         Assert.Equal("1 / 1", GameRun.TextOf("WaveText"));
         Assert.Single(LiveWaveEnemies());
