@@ -32,7 +32,17 @@ public sealed class GameRun
     /// <summary>A fresh start: the scene is loaded and awake, no frame has run yet.</summary>
     public static GameRun Start(string account = null)
     {
-        return new GameRun(Path.Combine(Path.GetTempPath(), "sniper-test-" + Guid.NewGuid().ToString("N")), account);
+        return new GameRun(Path.Combine(Root, Guid.NewGuid().ToString("N")), account);
+    }
+
+    /// <summary>The tests' data folders, removed when the test run ends.</summary>
+    static readonly string Root = Folder();
+
+    static string Folder()
+    {
+        var root = Path.Combine(Path.GetTempPath(), "sniper-tests-" + Environment.ProcessId);
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => { if (Directory.Exists(root)) Directory.Delete(root, true); };
+        return root;
     }
 
     /// <summary>Quits (PlayerPrefs saved) and starts again on the same data folder.</summary>

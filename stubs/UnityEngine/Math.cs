@@ -1,6 +1,7 @@
 // Stand-in for the engine's math types: Vector2, Vector3, Quaternion (left-handed, Y up, Euler
 // order Z, X, Y), Mathf, Color, Random, Ray and RaycastHit. Plain math written from the calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -31,7 +32,7 @@ namespace UnityEngine
             return m > maxLength ? v * (maxLength / m) : v;
         }
 
-        public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
+        public override string ToString() { return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ")"; }
     }
 
     [Serializable]
@@ -76,7 +77,7 @@ namespace UnityEngine
             return d < 1e-15f ? 0f : (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg);
         }
 
-        public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
+        public override string ToString() { return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", " + z.ToString("F1", CultureInfo.InvariantCulture) + ")"; }
     }
 
     [Serializable]
@@ -240,7 +241,7 @@ namespace UnityEngine
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public override bool Equals(object o) { return o is Color c && c == this; }
         public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
-        public override string ToString() { return "RGBA(" + r.ToString("F2") + ", " + g.ToString("F2") + ", " + b.ToString("F2") + ", " + a.ToString("F2") + ")"; }
+        public override string ToString() { return "RGBA(" + r.ToString("F2", CultureInfo.InvariantCulture) + ", " + g.ToString("F2", CultureInfo.InvariantCulture) + ", " + b.ToString("F2", CultureInfo.InvariantCulture) + ", " + a.ToString("F2", CultureInfo.InvariantCulture) + ")"; }
     }
 
     public static class Random
