@@ -63,12 +63,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the parameters that scripts set; triggers read as bools.</summary>
+    /// <summary>Keeps the parameters that scripts set; triggers read as bools. It plays nothing, so StopPlayback has nothing to stop.</summary>
     public class Animator : Behaviour
     {
         private Dictionary<string, int> parameters = new Dictionary<string, int>();
 
-        public bool IsInPlayback { get; private set; }
         public void SetBool(string name, bool value) { parameters[name] = value ? 1 : 0; }
         public bool GetBool(string name) { return GetInteger(name) != 0; }
         public void SetTrigger(string name) { parameters[name] = 1; }
@@ -76,7 +75,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? v : 0; }
         public void Rebind() { parameters.Clear(); }
-        public void StopPlayback() { IsInPlayback = false; }
+        public void StopPlayback() { }
     }
 
     /// <summary>Plays its clip for the clip's length (over pitch) of real time.</summary>
@@ -108,7 +107,6 @@ namespace UnityEngine
         [NonSerialized] private List<KeyValuePair<GameObject, ParticleCollisionEvent>> collisions = new List<KeyValuePair<GameObject, ParticleCollisionEvent>>();
         public float maxDistance = 100f;
         public bool isPlaying = true;
-        public int EmittedCount { get; private set; }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -118,7 +116,6 @@ namespace UnityEngine
             collisions.Clear();
             for (int i = 0; i < count; i++)
             {
-                EmittedCount++;
                 if (!Physics.Raycast(new Ray(transform.position, transform.forward), out var hit, maxDistance, ~0, false)) continue;
                 var other = hit.collider.gameObject;
                 collisions.Add(new KeyValuePair<GameObject, ParticleCollisionEvent>(other, new ParticleCollisionEvent { colliderComponent = hit.collider, intersection = hit.point }));
@@ -139,7 +136,6 @@ namespace UnityEngine
     public class LineRenderer : Component
     {
         private Vector3[] positions = new Vector3[2];
-        public bool enabled = true;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
