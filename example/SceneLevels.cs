@@ -25,7 +25,7 @@ public partial class Scene
         enemies.EnemyList.Add(Enemy("Crazy", level, level, new Vector3(12, Floor, 25), 0, EnemyPatrolType.Crazy,
             new Vector3(12, Floor, 25), new Vector3(16, Floor, 25), new Vector3(12, Floor, 20)));
         enemies.EnemyList.Add(Enemy("Guard", level, level, new Vector3(-12, Floor, 35), 0, EnemyPatrolType.Trigger,
-            new Vector3(-12, Floor, 35), new Vector3(-16, Floor, 30)));
+            new Vector3(-12, Floor, 35), new Vector3(-16, Floor, 30), new Vector3(-12, Floor, 28)));
         enemies.EnemyList.Add(Enemy("Patrol", level, level, new Vector3(-12, Floor, 15), 0, EnemyPatrolType.Camper,
             new Vector3(-12, Floor, 15), new Vector3(-8, Floor, 15), new Vector3(-8, Floor, 10)));
         Trigger("EnemyTrigger", level, new Vector3(-2, 1.1f, 0), TriggerType.Enemy);

@@ -143,7 +143,6 @@ public class PlayerController : MonoBehaviour
 
     public void GetDamage(int damage, Transform enemyTransform)
     {
-        playerHealth.TakeDamage(enemyTransform);
         if (Player_Armor > 0)
         {
             Player_Armor -= damage;
@@ -154,6 +153,7 @@ public class PlayerController : MonoBehaviour
             Player_Armor = 0;
             LifePoints -= damage;
         }
+        playerHealth.TakeDamage(enemyTransform);
         if (LifePoints <= 0)
         {
             if (cheatsIsOn) return;

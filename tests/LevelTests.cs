@@ -164,7 +164,7 @@ public class LevelTests
     [Fact]
     public void J24_ShotsTakeArmorFirstAndKillUnlessCheatsAreOn()
     {
-        var run = GameRun.Level(0).TurnAway().Do("wait 3");
+        var run = GameRun.Level(0).TurnAway().Do("wait 3.5");
         var player = run.Refs.CTR_Player;
         Assert.True(player.Player_Armor < 50);
         Assert.InRange(100 - player.LifePoints, 1, (50 - player.Player_Armor) / 2);
