@@ -196,9 +196,9 @@ public class UIController : MonoBehaviour
 		// is zero.
 		gameTime -= Time.fixedDeltaTime;
 
-		// No guard stops this once the time runs out: every later fixed step below zero calls the
-		// level end again unless the value is reset.
-		if (gameTime < 0f) {
+		// Only a running level times out: the level end makes the player inactive, so it is
+		// reported once.
+		if (gameTime < 0f && referenceController.CTR_Player.IsActive) {
             referenceController.CTR_Player.OnLevelEnd();
             Game_MenuToggle_LevelEnd (true, GameEndState.LevelFailTimeOut);
 		}

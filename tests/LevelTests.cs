@@ -208,7 +208,9 @@ public class LevelTests
         Assert.True(run.Refs.Panel_InGame.activeSelf);
 
         run.Refs.CTR_UI.GameTime_Set(0.5f);
-        run.Do("wait 0.6", "click Button_Back");
+        run.Do("wait 0.6", "click Button_Back", "wait 0.5");
+        Assert.Equal(2, Analytics.Events.Count(e => e == "Level1: Fail"));
+        Assert.False(run.Refs.Panel_LevelResult.gameObject.activeSelf);
         Assert.True(run.Refs.Panel_WeaponSelect.activeSelf);
         Assert.False(run.Refs.CTR_Level.Levels[1].gameObject.activeSelf);
 
