@@ -25,14 +25,10 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationClip : Object
-    {
-        public float length = 1f;
-    }
+    public class AnimationClip : Object { }
 
     public class AnimationState
     {
-        public string name;
         public float speed = 1f;
         public float time;
     }
@@ -50,7 +46,7 @@ namespace UnityEngine
         {
             clip.name = newName;
             clips[newName] = clip;
-            states[newName] = new AnimationState { name = newName };
+            states[newName] = new AnimationState();
         }
 
         public AnimationClip GetClip(string name) { return clips.TryGetValue(name, out var c) ? c : null; }

@@ -81,7 +81,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     /// <summary>The stand-in store knows no prices.</summary>
@@ -116,7 +115,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             storeIDs.byStore.TryGetValue(GooglePlay.Name, out var storeId);
-            products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId ?? id, type = type } });
+            products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId ?? id } });
             return this;
         }
     }
