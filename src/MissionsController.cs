@@ -92,10 +92,10 @@ public class MissionsController : MonoBehaviour
 		switch (state)
 		{
 			case GameEndState.LevelComplete:
-				referenceController.GameSave_ScriptableObject.SetPlayerCoins(referenceController.GameSave_ScriptableObject.PlayerCoins + EarnedCoins, true);
-				// Unlocks the level after the current one; the coins are saved with the flag set
-				// to true.
 				referenceController.GameSave_ScriptableObject.LevelOpened(referenceController.CTR_Level.CurrentLevel.LevelIndex + 1);
+				// The level after the current one is unlocked first, so the save that the coins
+				// trigger (flag set to true) holds it.
+				referenceController.GameSave_ScriptableObject.SetPlayerCoins(referenceController.GameSave_ScriptableObject.PlayerCoins + EarnedCoins, true);
 				break;
 			case GameEndState.LevelFailDead:
 				break;

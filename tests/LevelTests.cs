@@ -214,6 +214,9 @@ public class LevelTests
         Assert.True(run.Refs.Panel_WeaponSelect.activeSelf);
         Assert.False(run.Refs.CTR_Level.Levels[1].gameObject.activeSelf);
 
+        run.Restart().Do("wait 0.1", "click Button_Close", "click Button_Play", "click Button_Go", "click LevelItem(Clone) 2");
+        Assert.True(GameRun.Find("Button_Next"));
+
         var last = GameRun.Level(2);
         last.Refs.CTR_Missions.UpdateMissionStatus(MissionType.PointCapture, 1);
         last.Do("click Button_NextLevel");
