@@ -271,6 +271,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 		referenceController.GameSave_ScriptableObject.Level_Opened = savedData.LevelUnlocked;
 		referenceController.GameSave_ScriptableObject.SetPlayerCoins(savedData.Coins, false);
+		referenceController.GameSave_ScriptableObject.Weapon_Equipped = savedData.WeaponEquipped;
 
 		// Entries map to Weapons by index; null slots keep the asset's current values.
 		for (int i = 0; i < savedData.WeaponData.Count; i++)
@@ -291,6 +292,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 		savedData.LevelUnlocked = referenceController.GameSave_ScriptableObject.Level_Opened;
 		savedData.Coins = referenceController.GameSave_ScriptableObject.PlayerCoins;
+		savedData.WeaponEquipped = referenceController.GameSave_ScriptableObject.Weapon_Equipped;
 
 		// A non-empty list is updated slot by slot and is expected to have no more entries than
 		// Weapons.

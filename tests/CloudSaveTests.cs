@@ -24,6 +24,7 @@ public class CloudSaveTests
         Assert.False(PlayerPrefs.HasKey("game_save"));
         Assert.Equal(200, next.Save.PlayerCoins);
         Assert.True(next.Save.Weapons[1].IsUnlocked);
+        Assert.Equal(1, next.Save.Weapon_Equipped);
 
         var other = next.Restart("bob").Do("wait 0.1");
         Assert.Equal(500, other.Save.PlayerCoins);

@@ -59,6 +59,8 @@ public class StartTests
         Assert.True(next.Save.Weapons[1].IsUnlocked);
         Assert.Equal(2, next.Save.Weapons[1].WeaponUpgradeLevel);
         Assert.False(next.Save.Weapons[2].IsUnlocked);
+        next.Do("click Button_Close", "click Button_Play");
+        Assert.Equal("Ak-47", GameRun.TextOf("WeaponName"));
     }
 
     [Fact]
