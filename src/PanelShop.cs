@@ -64,6 +64,8 @@ public class PanelShop : MonoBehaviour {
         if (Input.touchCount == 4) {
             if (PlayerPrefs.GetInt("Cheats", 0) == 1) {
                 ReferenceController.Instance.GameSave_ScriptableObject.ResetSave();
+                // Adding no coins saves the reset values and shows the reset coins.
+                AddCoins(0);
                 ReferenceController.Instance.Panel_PopUp.ShowAlert("CheatsOn", "Okay");
                 PlayerPrefs.SetInt("Cheats", 0);
             }

@@ -146,6 +146,11 @@ public class WeaponSelectionPanel : MonoBehaviour {
 
         if (weaponItems.Count == 0) {
             GenerateWeaponItems();
+        } else {
+            // Existing items are initialised again, so they show unlocks changed since, e.g. by a save reset.
+            foreach (var item in weaponItems) {
+                item.InitItem(item.CurrentWeaponData, OnItemClick);
+            }
         }
 
         // Weapon_Equipped is used as an index into weaponItems and must be within

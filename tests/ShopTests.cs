@@ -102,18 +102,26 @@ public class ShopTests
     [Fact]
     public void J16_CheatsNeedFourFingers()
     {
-        var run = Shop().Do("click Button_Cheats");
-        Assert.Equal(500, run.Save.PlayerCoins);
+        var run = GameRun.Start().Do("wait 0.1", "click Button_Close", "wait 1", "click Button_Play", "click WeaponItem(Clone) 2", "click Button_Accept",
+            "click Button_Back", "click Button_Shop", "click Button_Cheats");
+        Assert.Equal(200, run.Save.PlayerCoins);
 
         run.Do("touch 0 1000 500", "touch 1 1100 500", "touch 2 1200 500", "touch 3 1300 500", "click Button_Cheats");
-        Assert.Equal(1000500, run.Save.PlayerCoins);
+        Assert.Equal(1000200, run.Save.PlayerCoins);
         Assert.True(run.PopUpShows(run.Message("CheatsOff")));
         Assert.Equal(1, PlayerPrefs.GetInt("Cheats"));
 
         run.Do("click Button_Close", "click Button_Cheats");
-        Assert.Equal(0, run.Save.PlayerCoins);
+        Assert.Equal("0", GameRun.TextOf("Coins"));
         Assert.Equal(0, PlayerPrefs.GetInt("Cheats"));
         Assert.True(run.PopUpShows(run.Message("CheatsOn")));
+        run.Do("click Button_Close", "click Button_Back", "click Button_Play");
+        Assert.Equal(2, run.Screen().Split('\n').Count(l => l.Contains("NotBought:")));
+        Assert.False(GameRun.Find("Button_Go"));
+
+        var next = run.Restart().Do("wait 0.1");
+        Assert.Equal(0, next.Save.PlayerCoins);
+        Assert.False(next.Save.Weapons[1].IsUnlocked);
     }
 
     [Fact]
