@@ -9,7 +9,6 @@ using UnityEngine;
 public partial class Scene
 {
     public GameObject Player { get; private set; }
-    public ParticleSystem BulletsParticle { get; private set; }
     List<GameObject> weaponModels;
 
     void BuildPlayer()
@@ -33,7 +32,7 @@ public partial class Scene
         weaponModels = Refs.GameSave_ScriptableObject.Weapons.Select(w => Obj(w.WeaponName, hands.transform)).ToList();
         var flash = Obj("Flash", hands.transform, new Vector3(0.2f, -0.2f, 1f));
         flash.SetActive(false);
-        BulletsParticle = Obj("BulletsParticle", hands.transform, new Vector3(0.2f, -0.2f, 1f)).AddComponent<ParticleSystem>();
+        var bulletsParticle = Obj("BulletsParticle", hands.transform, new Vector3(0.2f, -0.2f, 1f)).AddComponent<ParticleSystem>();
 
         Refs.Player_MainCamera = mainCamera;
         Refs.Player_MainCamera_Transform = mainCamera.transform;
@@ -45,7 +44,7 @@ public partial class Scene
         Refs.CTR_Player = Player.AddComponent<PlayerController>();
         Refs.Player_WeaponController = Player.AddComponent<WeaponController>();
         Set(Refs.CTR_Player, "charController", body);
-        Set(Refs.CTR_Player, "bulletsParticle", BulletsParticle);
+        Set(Refs.CTR_Player, "bulletsParticle", bulletsParticle);
         Set(Refs.Player_WeaponController, "WeaponModels", weaponModels.ToArray());
 
         Refs.Aim_Point = Obj("AimTarget", Root.transform).transform;

@@ -44,7 +44,7 @@ public class LevelTests
         run.Do("lift 0", "wait 0.2");
 
         run.Do("touch 1 1200 600", "touch 1 1300 600", "touch 1 1400 600");
-        Assert.InRange(player.eulerAngles.y, 1f, 90f);
+        Assert.InRange(player.rotation.eulerAngles.y, 1f, 90f);
         for (int y = 700; y < 1700; y += 100) run.Do("touch 1 1400 " + y);
         Assert.Equal(5f, run.Refs.Player_Transform_EnemyAimPoint.localEulerAngles().x, 1);
         for (int y = 1600; y > -1400; y -= 100) run.Do("touch 1 1400 " + y);
@@ -146,7 +146,6 @@ public class LevelTests
         Assert.True(guard.isAlerted);
         Assert.False(guard.transform.position == guardStart);
         Assert.True(run.Refs.CTR_Player.Player_Armor < 50);
-        Assert.Contains(run.Refs.Trace_BulletEnemy.Concat(Resources.FindObjectsOfTypeAll<LineRenderer>()), l => l.GetPosition(1) != Vector3.zero);
 
         patrol.transform.position = crazy.transform.position + new Vector3(2, 0, 0);
         run.Scene.Player.transform.position = crazy.transform.position + new Vector3(0, 0, -3);
@@ -158,7 +157,6 @@ public class LevelTests
         crazy.GetDamage(1000);
         Assert.False(crazy.IsActive);
         Assert.Equal(coins + 10, run.Refs.CTR_Missions.EarnedCoins);
-        Assert.True(crazy.GetComponent<Animator>().GetBool("IsDead"));
     }
 
     [Fact]

@@ -133,9 +133,9 @@ public class ObjectiveTests
         Assert.Equal("10", GameRun.TextOf("PauseCoins"));
         Assert.True(new Vector3(20, 15, 0) == run.Refs.PausePanelCamera.transform.position);
         Assert.Equal(4, screen.Split('\n').Count(l => l.Contains("PauseMapIcon(Clone)")));
-        var enemy = run.Enemy("Camper").transform.position;
+        var patrol = run.Enemy("Patrol").transform.position;
         run.Do("wait 1");
-        Assert.True(enemy == run.Enemy("Camper").transform.position);
+        Assert.True(patrol == run.Enemy("Patrol").transform.position);
 
         run.Do("click Button_Resume");
         Assert.Equal(1f, Time.timeScale);

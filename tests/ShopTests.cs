@@ -38,13 +38,13 @@ public class ShopTests
         run.Do("wait 1");
         Assert.Equal(-1920f, GameRun.Find("Content").transform.localPosition.x, 1);
 
+        run.Do("drag ScrollView 5 0", "wait 1");
+        Assert.Contains("Page: sprite=page inactive\n        Page: sprite=page active", run.Screen());
+
         run.Do("drag ScrollView 200 0", "wait 1");
         Assert.Contains("Page: sprite=page active\n        Page: sprite=page inactive", run.Screen());
         Assert.False(GameRun.Find("Button_Previous").GetComponent<UnityEngine.UI.Button>().interactable);
         Assert.Equal(0f, GameRun.Find("Content").transform.localPosition.x, 1);
-
-        run.Do("drag ScrollView 5 0", "wait 1");
-        Assert.Contains("Page: sprite=page active\n        Page: sprite=page inactive", run.Screen());
     }
 
     [Fact]

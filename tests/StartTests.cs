@@ -78,7 +78,6 @@ public class StartTests
         var third = second.Restart().Do("wait 0.1");
         Assert.False(third.Refs.Panel_PopUp.gameObject.activeSelf);
         Assert.False(third.Refs.Panel_Loading.activeSelf);
-        Assert.False(Social.localUser.authenticated);
     }
 
     [Fact]

@@ -30,17 +30,15 @@ namespace UnityEngine
     public class AnimationState
     {
         public float speed = 1f;
-        public float time;
     }
 
-    /// <summary>Named clips and the one playing.</summary>
+    /// <summary>Named clips; it plays nothing over time, so Rewind has nothing to rewind.</summary>
     public class Animation : Behaviour
     {
         private Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip;
-        public AnimationClip PlayingClip { get; private set; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -51,12 +49,8 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) { return clips.TryGetValue(name, out var c) ? c : null; }
         public AnimationState this[string name] { get { return states.TryGetValue(name, out var s) ? s : null; } }
-        public bool Play() { PlayingClip = clip; return clip != null; }
-
-        public void Rewind()
-        {
-            if (clip != null && states.TryGetValue(clip.name, out var s)) s.time = 0f;
-        }
+        public bool Play() { return clip != null; }
+        public void Rewind() { }
     }
 
     /// <summary>Keeps the parameters that scripts set; triggers read as bools. It plays nothing, so StopPlayback has nothing to stop.</summary>
@@ -65,11 +59,9 @@ namespace UnityEngine
         private Dictionary<string, int> parameters = new Dictionary<string, int>();
 
         public void SetBool(string name, bool value) { parameters[name] = value ? 1 : 0; }
-        public bool GetBool(string name) { return GetInteger(name) != 0; }
         public void SetTrigger(string name) { parameters[name] = 1; }
         public void ResetTrigger(string name) { parameters[name] = 0; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? v : 0; }
         public void Rebind() { parameters.Clear(); }
         public void StopPlayback() { }
     }
@@ -94,7 +86,6 @@ namespace UnityEngine
     public struct ParticleCollisionEvent
     {
         public Component colliderComponent { get; internal set; }
-        public Vector3 intersection { get; internal set; }
     }
 
     /// <summary>Emit sends each particle straight along the forward axis; what it hits is a collision event.</summary>
@@ -104,7 +95,6 @@ namespace UnityEngine
         public float maxDistance = 100f;
         public bool isPlaying = true;
 
-        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
 
         public void Emit(int count)
@@ -114,7 +104,7 @@ namespace UnityEngine
             {
                 if (!Physics.Raycast(new Ray(transform.position, transform.forward), out var hit, maxDistance, ~0, false)) continue;
                 var other = hit.collider.gameObject;
-                collisions.Add(new KeyValuePair<GameObject, ParticleCollisionEvent>(other, new ParticleCollisionEvent { colliderComponent = hit.collider, intersection = hit.point }));
+                collisions.Add(new KeyValuePair<GameObject, ParticleCollisionEvent>(other, new ParticleCollisionEvent { colliderComponent = hit.collider }));
                 EngineHost.Send(gameObject, "OnParticleCollision", other);
                 if (!other.destroyed) EngineHost.Send(other, "OnParticleCollision", gameObject);
             }
@@ -136,7 +126,6 @@ namespace UnityEngine
         public Color endColor = Color.white;
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class Camera : Behaviour
@@ -144,7 +133,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public Shader ReplacementShader { get; private set; }
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -155,7 +143,7 @@ namespace UnityEngine
             return new Vector3(0.5f + p.x / (halfHeight * aspect) / 2f, 0.5f + p.y / halfHeight / 2f, p.z);
         }
 
-        public void SetReplacementShader(Shader shader, string replacementTag) { ReplacementShader = shader; }
+        public void SetReplacementShader(Shader shader, string replacementTag) { }
 
         public bool RenderToCubemap(Cubemap cubemap)
         {

@@ -128,7 +128,7 @@ namespace UnityEngine
                 if (c.Intersect(ray, out var d) && d <= best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d) };
                 }
             }
             return hitInfo.collider != null;

@@ -96,7 +96,7 @@ namespace UnityEngine
 
     public enum SystemLanguage { English, French, German, Italian, Russian, Spanish, Ukrainian, Unknown }
 
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer, Android }
+    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer }
 
     public static class Application
     {

@@ -12,28 +12,25 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok }
-
     public static class Analytics
     {
         /// <summary>Events recorded since the start, in order.</summary>
         public static readonly List<string> Events = new List<string>();
 
-        public static AnalyticsResult CustomEvent(string customEventName)
+        public static void CustomEvent(string customEventName)
         {
             Events.Add(customEventName);
             Debug.Log("Analytics event: " + customEventName);
-            return AnalyticsResult.Ok;
         }
     }
 }
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, PaymentDeclined, Unknown }
 
     public interface IPurchasingModule { }
     public interface IStoreExtension { }
@@ -79,7 +76,6 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
     }
 
@@ -115,7 +111,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             storeIDs.byStore.TryGetValue(GooglePlay.Name, out var storeId);
-            products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId ?? id } });
+            products.Add(new Product { definition = new ProductDefinition { storeSpecificId = storeId ?? id } });
             return this;
         }
     }

@@ -61,8 +61,15 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        private float fillAmountField = 1f;
         public Sprite sprite;
-        public float fillAmount = 1f;
+
+        /// <summary>Kept within 0..1, as in the engine.</summary>
+        public float fillAmount
+        {
+            get { return fillAmountField; }
+            set { fillAmountField = Mathf.Clamp01(value); }
+        }
     }
 
     [Serializable]
