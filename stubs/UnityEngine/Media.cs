@@ -92,7 +92,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] private List<KeyValuePair<GameObject, ParticleCollisionEvent>> collisions = new List<KeyValuePair<GameObject, ParticleCollisionEvent>>();
-        public float maxDistance = 100f;
+        const float maxDistance = 100f;
         public bool isPlaying = true;
 
         public void Stop() { isPlaying = false; }
