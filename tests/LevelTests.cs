@@ -179,6 +179,16 @@ public class LevelTests
         cheater.Do("wait 5");
         Assert.True(cheater.Refs.CTR_Player.LifePoints <= 0);
         Assert.True(cheater.Refs.Panel_InGame.activeSelf);
+
+        var hit = GameRun.Level(0).TurnAway();
+        var aim = hit.Refs.Player_Transform_EnemyAimPoint;
+        var crazy = hit.Enemy("Crazy").transform;
+        hit.Refs.CTR_Player.GetDamage(1, crazy);
+        var marker = Resources.FindObjectsOfTypeAll<AnimatedDamageDirection>().Select(d => d.GetComponentsInChildren<UnityEngine.UI.Image>()[0]).Single(i => i.color.a == 0.75f);
+        var toCrazy = crazy.position - aim.position;
+        var body = hit.Scene.Player.transform;
+        var onScreen = new Vector3(Vector3.Dot(toCrazy, body.right), Vector3.Dot(toCrazy, body.forward), 0).normalized;
+        Assert.True((marker.rectTransform.localRotation * Vector3.up - onScreen).magnitude < 0.01f);
     }
 
     [Fact]

@@ -209,9 +209,7 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }
