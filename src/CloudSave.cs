@@ -152,6 +152,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 		}
 		else
 		{
+			SaveGameDataLocally();
 			Debug.Log("SavedGame. Loading Save File Failed.");
 		}
 	}
@@ -188,9 +189,10 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 			{
 				savedData = Serialization.Deserialize<SaveData>(PlayerPrefs.GetString(filename));
 
-				// A null result leaves the current in-memory state unchanged.
+				// A null result leaves the current in-memory state unchanged and starts an empty save.
 				if (savedData == null)
 				{
+					savedData = new SaveData { WeaponData = new List<WeaponSaveData>() };
 					referenceController.Panel_Loading.SetActive(false);
 					Debug.Log("SavedGame. Game Read Failed. Local.");
 					return;
@@ -200,8 +202,9 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 				Debug.Log("SavedGame. Game Was Read Successfully.");
 			}
-			catch (UnauthorizedAccessException e)
+			catch (Exception e)
 			{
+				savedData = new SaveData { WeaponData = new List<WeaponSaveData>() };
 				Debug.Log("Serialization failed: " + e.Message);
 			}
 		}
@@ -250,8 +253,9 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 				Debug.Log("SavedGame. Game Was Read Successfully.");
 			}
-			catch (UnauthorizedAccessException e)
+			catch (Exception e)
 			{
+				savedData = new SaveData { WeaponData = new List<WeaponSaveData>() };
 				Debug.Log("Serialization failed: " + e.Message);
 			}
 		}
@@ -294,10 +298,14 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 		savedData.Coins = referenceController.GameSave_ScriptableObject.PlayerCoins;
 		savedData.WeaponEquipped = referenceController.GameSave_ScriptableObject.Weapon_Equipped;
 
-		// A non-empty list is updated slot by slot and is expected to have no more entries than
-		// Weapons.
+		// A non-empty list is padded to the length of Weapons and updated slot by slot.
 		if (savedData.WeaponData.Count > 0)
 		{
+			while (savedData.WeaponData.Count < referenceController.GameSave_ScriptableObject.Weapons.Count)
+			{
+				savedData.WeaponData.Add(null);
+			}
+
 			for (int i = 0; i < savedData.WeaponData.Count; i++)
 			{
 				if (savedData.WeaponData[i] == null)

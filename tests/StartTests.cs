@@ -61,6 +61,19 @@ public class StartTests
         Assert.False(next.Save.Weapons[2].IsUnlocked);
         next.Do("click Button_Close", "click Button_Play");
         Assert.Equal("Ak-47", GameRun.TextOf("WeaponName"));
+
+        PlayerPrefs.SetString("game_save", "not a save");
+        var corrupt = next.Restart().Do("wait 0.1");
+        Assert.False(corrupt.Refs.Panel_Loading.activeSelf);
+
+        foreach (var save in new[] {
+            "<SaveData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:nil=\"true\" />",
+            "<SaveData><Coins>900</Coins><WeaponData><WeaponSaveData><IsUnlocked>true</IsUnlocked><WeaponUpgradeLevel>1</WeaponUpgradeLevel></WeaponSaveData></WeaponData></SaveData>" })
+        {
+            PlayerPrefs.SetString("game_save", save);
+            var bought = corrupt.Restart().Do("wait 0.1", "click Button_Close", "click Button_Play", "click WeaponItem(Clone) 2", "click Button_Accept");
+            Assert.True(bought.Restart().Do("wait 0.1").Save.Weapons[1].IsUnlocked);
+        }
     }
 
     [Fact]
