@@ -219,6 +219,10 @@ public class Enemy : MonoBehaviour
             {
                 IsPlayerVisible = hit.collider.tag == referenceController.Tag_Manager.tag_Player;
             }
+            else
+            {
+                IsPlayerVisible = false;
+            }
         }
         
         lookAtPlayer_Angle = Vector3.Angle(transform.forward, lookAtPlayer_Direction);

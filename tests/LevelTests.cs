@@ -152,6 +152,12 @@ public class LevelTests
         run.Do("wait 0.5");
         Assert.True(crazy.IsPlayerSpotted);
         Assert.True(patrol.IsPlayerSpotted);
+        run.Scene.Player.transform.position = new Vector3(28, Scene.Floor, -28);
+        run.Do("wait 1");
+        var away = crazy.transform.position;
+        run.Do("wait 1");
+        Assert.False(crazy.IsPlayerVisible);
+        Assert.True((crazy.transform.position - away).z < -1);
 
         var coins = run.Refs.CTR_Missions.EarnedCoins;
         crazy.GetDamage(1000);
