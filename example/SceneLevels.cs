@@ -40,7 +40,7 @@ public partial class Scene
     {
         var level = Level("Level_Warehouse", levels, out var enemies);
         MapItem(Trigger("ProtectionPoint", level, new Vector3(0, 1.1f, 2.5f), TriggerType.Protection), UIMiniMapType.Point, 0);
-        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 2), Wave(level, waveEnemy, 4) });
+        Set(enemies, "waveData", new List<EnemyWave> { Wave(level, waveEnemy, 2), Wave(level, waveEnemy, 2) });
         return level;
     }
 
@@ -67,7 +67,6 @@ public partial class Scene
 
     /// <summary>
     /// A wave of two, one at a time, from two spawn points in the spawn's line of sight, with a barrier between waves.
-    /// The controller counts kills over all waves, so a wave's total counts the waves before it too.
     /// </summary>
     static EnemyWave Wave(Transform level, Enemy prefab, int total)
     {

@@ -103,6 +103,10 @@ public class EnemyLevelController : MonoBehaviour
 
     void ResetWaveData()
     {
+        if (waveCoroutine != null)
+        {
+            StopCoroutine(waveCoroutine);
+        }
         waveEnemies = new List<Enemy>();
         currentWaveIndex = 0;                                             
         killedWaveEnemies = 0;
@@ -210,6 +214,8 @@ public class EnemyLevelController : MonoBehaviour
         // Colliders are switched off for the wave just finished and back on for the next one,
         // after the index has moved.
         currentWaveIndex++;
+        killedWaveEnemies = 0;
+        generatedWaveEnemies = 0;
         Enemies_ActivateWave();
         SetWavesColliders(true);
     }

@@ -79,6 +79,15 @@ public class ObjectiveTests
         LiveWaveEnemies().Single().GetDamage(1000);
         Assert.False(GameRun.Find("WaveText"));
         Assert.True(GameRun.Find("Win"));
+
+        var ended = GameRun.Level(1).Do("touch 0 240 370", "wait 0.8", "lift 0").TurnAway().Do("wait 0.1");
+        LiveWaveEnemies().Single().GetDamage(1000);
+        ended.Do("wait 0.1");
+        LiveWaveEnemies().Single().GetDamage(1000);
+        ended.Refs.CTR_UI.GameTime_Set(0.05f);
+        ended.Do("wait 3.2");
+        Assert.True(GameRun.Find("Lose"));
+        Assert.Empty(LiveWaveEnemies());
     }
 
     [Fact]
