@@ -145,7 +145,7 @@ public class PlayerController : MonoBehaviour
     {
         if (Player_Armor > 0)
         {
-            Player_Armor -= damage;
+            Player_Armor = Player_Armor > damage ? Player_Armor - damage : 0;
             LifePoints -= damage / Player_ArmorMultiplyer;
         }
         else

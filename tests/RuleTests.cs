@@ -53,9 +53,12 @@ public class RuleTests
         player.GetDamage(10, run.Scene.Player.transform);
         Assert.Equal(95, player.LifePoints);
         Assert.Equal(90, player.Player_Armor);
-        player.Player_Armor = 0;
+        player.Player_Armor = 5;
         player.GetDamage(10, run.Scene.Player.transform);
-        Assert.Equal(85, player.LifePoints);
-        Assert.Equal(85f, GameRun.Find("HealthSlider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(0, player.Player_Armor);
+        Assert.Equal(90, player.LifePoints);
+        player.GetDamage(10, run.Scene.Player.transform);
+        Assert.Equal(80, player.LifePoints);
+        Assert.Equal(80f, GameRun.Find("HealthSlider").GetComponent<UnityEngine.UI.Slider>().value);
     }
 }
