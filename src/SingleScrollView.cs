@@ -37,7 +37,7 @@ public class SingleScrollView : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     /// </summary>
     public bool AbleToNext {
         get {
-            return pageIndex < ReferenceController.Instance.ShopData_ScriptableObject.products.Count % 3 + 1;
+            return pageIndex < (ReferenceController.Instance.ShopData_ScriptableObject.products.Count - 1) / 3;
         }
     }
 

@@ -45,6 +45,11 @@ public class ShopTests
         Assert.Contains("Page: sprite=page active\n        Page: sprite=page inactive", run.Screen());
         Assert.False(GameRun.Find("Button_Previous").GetComponent<UnityEngine.UI.Button>().interactable);
         Assert.Equal(0f, GameRun.Find("Content").transform.localPosition.x, 1);
+
+        var products = run.Refs.ShopData_ScriptableObject.products;
+        products.AddRange(products.Take(3).ToList());
+        run.Do("click Button_NextPage", "click Button_NextPage");
+        Assert.Equal(2, GameRun.Find("ScrollView").GetComponent<SingleScrollView>().PageIndex);
     }
 
     [Fact]
