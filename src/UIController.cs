@@ -225,12 +225,7 @@ public class UIController : MonoBehaviour
 						touchId_LookInput = touch.fingerId;
 						touchId_LookInput_isActive = true;
 						
-						// fingerId is used as an index into GetTouch, so it is pulled down by one
-						// when it passes the current touch count.
-						if (touchId_LookInput >= Input.touchCount) {
-							touchId_LookInput -= 1;
-						}
-						touch_StartPosition = Input.GetTouch(touchId_LookInput).position;
+						touch_StartPosition = touch.position;
 						//then this is for view control
 					}
 				}
@@ -258,10 +253,7 @@ public class UIController : MonoBehaviour
 					touchId_LookInput = touch.fingerId;
 					touchId_LookInput_isActive = true;
 					
-					if (touchId_LookInput >= Input.touchCount) {
-						touchId_LookInput -= 1;
-					}
-					touch_StartPosition = Input.GetTouch(touchId_LookInput).position;
+					touch_StartPosition = touch.position;
 					//then this is for view control
 				}
 			}
@@ -300,23 +292,18 @@ public class UIController : MonoBehaviour
 			Input.touchCount == 2) {
 			//if we have two active touches, and there is only two touches total, than try to fix joystick id
 			if (Input.GetTouch(0).position.x < Input.GetTouch(1).position.x) {
-				touchId_MoveStick = 0;
-				touchId_LookInput = 1;
+				touchId_MoveStick = Input.GetTouch(0).fingerId;
+				touchId_LookInput = Input.GetTouch(1).fingerId;
 			} else {
-				touchId_MoveStick = 1;
-				touchId_LookInput = 0;
+				touchId_MoveStick = Input.GetTouch(1).fingerId;
+				touchId_LookInput = Input.GetTouch(0).fingerId;
 			}
 		}
 
 
 		#region Move Stick
 		if (touchId_MoveStick_isActive == true) {
-			// An id equal to the touch count would be out of range for GetTouch, so it falls back
-			// to the first touch.
-			if (touchId_MoveStick == Input.touchCount) {
-				touchId_MoveStick = 0;
-			}
-            referenceController.Stick_Move.position = Input.GetTouch(touchId_MoveStick).position;
+            referenceController.Stick_Move.position = System.Array.Find(Input.touches, touch => touch.fingerId == touchId_MoveStick).position;
             referenceController.Stick_Move.anchoredPosition = Vector2.ClampMagnitude(referenceController.Stick_Move.anchoredPosition, MoveStick_DragLock);
             // Walk animation speed runs from 1 at the centre to 3 at the drag lock; half the lock
             // gives 2.
@@ -332,15 +319,13 @@ public class UIController : MonoBehaviour
 
 		#region Look Stick
 		if (touchId_LookInput_isActive == true) {
-			if (touchId_LookInput == Input.touchCount) {
-				touchId_LookInput = 0;
-			}
+			Vector2 lookPosition = System.Array.Find(Input.touches, touch => touch.fingerId == touchId_LookInput).position;
 			
-			touch_MovedMagnitude = Vector2.ClampMagnitude((Input.GetTouch(touchId_LookInput).position - touch_StartPosition), Screen.width * touch_MaxMagnitude);
+			touch_MovedMagnitude = Vector2.ClampMagnitude((lookPosition - touch_StartPosition), Screen.width * touch_MaxMagnitude);
 			
 			// The reference point moves halfway toward the finger each frame, so a still finger
 			// stops turning the view within a few frames.
-			touch_StartPosition = Vector3.Lerp(touch_StartPosition, Input.GetTouch(touchId_LookInput).position, 0.5f);
+			touch_StartPosition = Vector3.Lerp(touch_StartPosition, lookPosition, 0.5f);
             
             if (referenceController.CTR_Camera.isSniperMode)
             {

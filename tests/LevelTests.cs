@@ -60,6 +60,13 @@ public class LevelTests
         Assert.Equal(MovementState.Walk, run.Refs.CTR_Player.Movement_State);
         run.Do("wait 0.5", "click Button_Jump", "wait 0.2");
         Assert.True(player.position.y > 0.5f);
+
+        var fingers = GameRun.Level(1);
+        var body = fingers.Scene.Player.transform;
+        fingers.Do("touch 0 1400 600", "touch 3 240 170", "wait 0.5");
+        Assert.True(body.position.z < -0.5f);
+        fingers.Do("lift 0", "lift 3", "wait 0.2", "touch 0 240 370", "touch 3 1400 600", "touch 3 1300 600", "touch 3 1200 600");
+        Assert.InRange(body.rotation.eulerAngles.y, 270f, 359f);
     }
 
     [Fact]
