@@ -171,7 +171,7 @@ public class CameraController : MonoBehaviour
         isSniperMode = enable;
         referenceController.CrosshairImage_Simple.enabled = !enable;
         referenceController.CrosshairImage_Sniper.enabled = enable;
-        // Unlike Toggle, this leaves Zoom_Multiplier unchanged.
+        referenceController.Zoom_Multiplier.enabled = enable;
         FOV_Current = enable ? FOV_SniperScope : FOV_Default;
     }
 

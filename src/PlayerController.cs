@@ -353,10 +353,10 @@ public class PlayerController : MonoBehaviour
                     referenceController.Effect_BloodSpray.transform.position = hit.point;
                     referenceController.Effect_BloodSpray.SetActive(true);
                 }
-                traceStartPosition = bulletsParticle.transform.position;
-                traceEndPosition = hit.point;
-                referenceController.Trace_BulletPlayer.SetPosition(1, traceEndPosition);
             }
+            traceStartPosition = bulletsParticle.transform.position;
+            traceEndPosition = hit.point;
+            referenceController.Trace_BulletPlayer.SetPosition(1, traceEndPosition);
         }
     }
 

@@ -81,7 +81,10 @@ namespace Assets.Scripts
         {
             uiItemsOnLevel.Remove(itemToRemove.UIMinimapData);
             MapItemsList.Remove(itemToRemove);
-            Destroy(itemToRemove.UIMinimapData.gameObject);
+            if (itemToRemove.UIMinimapData != null)
+            {
+                Destroy(itemToRemove.UIMinimapData.gameObject);
+            }
         }
     }
 }
