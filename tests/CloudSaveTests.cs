@@ -5,7 +5,7 @@ using Xunit;
 public class CloudSaveTests
 {
     [Fact]
-    public void J5_SignedInProgressGoesToTheSavedGameAndComesBack()
+    public void SignedInProgressGoesToTheSavedGameAndComesBack()
     {
         var run = GameRun.Start("alice").Do("wait 0.1");
         Assert.True(Social.localUser.authenticated);

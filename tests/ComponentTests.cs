@@ -17,7 +17,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J33_ParticlesPutOutTheFireTheyHit()
+    public void ParticlesPutOutTheFireTheyHit()
     {
         var fire = new GameObject("Fire");
         fire.transform.position = new Vector3(0, 0, 10);
@@ -36,7 +36,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J34_ButtonGameSwapsImageAndPressedSprites()
+    public void ButtonGameSwapsImageAndPressedSprites()
     {
         var go = new GameObject("Sound", typeof(RectTransform), typeof(Image), typeof(Button));
         go.SetActive(false);
@@ -56,7 +56,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J35_FloatingHPRestartsOnEachNumber()
+    public void FloatingHPRestartsOnEachNumber()
     {
         var go = new GameObject("HP", typeof(RectTransform), typeof(Animation), typeof(Text), typeof(EnableCounter));
         var hp = go.AddComponent<FloatingHP>();
@@ -72,7 +72,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J36_DecalIsRemovedAfterItsLifeTime()
+    public void DecalIsRemovedAfterItsLifeTime()
     {
         var go = new GameObject("Decal");
         go.SetActive(false);
@@ -85,7 +85,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J37_CubemapIsRenderedAfterEachRenderOfItsCamera()
+    public void CubemapIsRenderedAfterEachRenderOfItsCamera()
     {
         var go = new GameObject("Probe");
         go.SetActive(false);

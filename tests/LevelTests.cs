@@ -12,7 +12,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J18_StartingALevelSetsUpPlayerEnemiesMissionsTriggersAndMap()
+    public void StartingALevelSetsUpPlayerEnemiesMissionsTriggersAndMap()
     {
         var run = GameRun.Level(0);
         var level = run.Refs.CTR_Level.Levels[0];
@@ -33,7 +33,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J19_TouchesMoveAndTurnThePlayer()
+    public void TouchesMoveAndTurnThePlayer()
     {
         var run = GameRun.Level(1);
         var player = run.Scene.Player.transform;
@@ -70,7 +70,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J20_AimButtonTogglesTheScope()
+    public void AimButtonTogglesTheScope()
     {
         var run = GameRun.Level(1).Do("click Button_Aim", "wait 1");
         Assert.True(run.Refs.CTR_Camera.isSniperMode);
@@ -85,7 +85,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J21_AutoAimFiresHitsAndKillsInBulletTime()
+    public void AutoAimFiresHitsAndKillsInBulletTime()
     {
         var run = GameRun.Level(0);
         var camper = run.Enemy("Camper");
@@ -117,7 +117,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J22_ReloadByButtonAndWhenTheClipIsEmpty()
+    public void ReloadByButtonAndWhenTheClipIsEmpty()
     {
         var run = GameRun.Level(1, r => r.Save.Weapons[0].InitialUsedBulletsAtClip = 3).Do("click Button_Reload");
         Assert.True(run.Refs.CTR_Player.IsReloading);
@@ -137,7 +137,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J23_EnemiesSeeHearAlertPatrolChaseShootAndDie()
+    public void EnemiesSeeHearAlertPatrolChaseShootAndDie()
     {
         var run = GameRun.Level(0, cheats: true).TurnAway();
         Enemy camper = run.Enemy("Camper"), crazy = run.Enemy("Crazy"), guard = run.Enemy("Guard"), patrol = run.Enemy("Patrol");
@@ -173,7 +173,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J24_ShotsTakeArmorFirstAndKillUnlessCheatsAreOn()
+    public void ShotsTakeArmorFirstAndKillUnlessCheatsAreOn()
     {
         var run = GameRun.Level(0).TurnAway().Do("wait 3.5");
         var player = run.Refs.CTR_Player;
@@ -205,7 +205,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J30_LevelEndsWonLostOrOutOfTime()
+    public void LevelEndsWonLostOrOutOfTime()
     {
         var run = GameRun.Level(0).TurnAway();
         foreach (var name in new[] { "Camper", "Crazy", "Patrol" }) run.Enemy(name).GetDamage(1000);
@@ -246,7 +246,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J32_SoundsTakeAFreeSourceOrAreSkipped()
+    public void SoundsTakeAFreeSourceOrAreSkipped()
     {
         var run = GameRun.Start().Do("wait 0.1");
         for (int i = 0; i < 15; i++) run.Refs.CTR_Sound.PlaySound(Vector3.zero, SoundName.Steps, 0.3f);

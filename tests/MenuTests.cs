@@ -10,7 +10,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_WeaponPanelShowsEquippedWeaponAndGoHandsItOn()
+    public void WeaponPanelShowsEquippedWeaponAndGoHandsItOn()
     {
         var run = WeaponPanel();
         var screen = run.Screen();
@@ -32,7 +32,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_BuyWeaponWithEnoughCoinsOrOfferTheShop()
+    public void BuyWeaponWithEnoughCoinsOrOfferTheShop()
     {
         var run = WeaponPanel().Do("click WeaponItem(Clone) 2");
         Assert.True(run.PopUpShows(run.Dialog("BuyWeapon") + " Ak-47 ? "));
@@ -52,7 +52,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_UpgradeToMaxLevelOrNotEnoughCoins()
+    public void UpgradeToMaxLevelOrNotEnoughCoins()
     {
         var run = WeaponPanel();
         run.Save.PlayerCoins = 1050;
@@ -74,7 +74,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_MissionsShowOpenedPreOpenedAndLockedLevels()
+    public void MissionsShowOpenedPreOpenedAndLockedLevels()
     {
         var run = WeaponPanel().Do("click Button_Go");
         var screen = run.Screen();

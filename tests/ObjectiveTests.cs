@@ -17,7 +17,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J25_PickupsAddCappedSuppliesAndLeaveTheMap()
+    public void PickupsAddCappedSuppliesAndLeaveTheMap()
     {
         var run = GameRun.Level(0).TurnAway();
         var player = run.Refs.CTR_Player;
@@ -43,7 +43,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J26_KillsAndTheFlagCompleteTheMissions()
+    public void KillsAndTheFlagCompleteTheMissions()
     {
         var run = GameRun.Level(0).TurnAway();
         var missions = run.Refs.CTR_Missions.LevelMissions;
@@ -60,7 +60,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J27_ProtectionWavesSpawnUntilTheLastWaveEnds()
+    public void ProtectionWavesSpawnUntilTheLastWaveEnds()
     {
         var run = GameRun.Level(1).Do("touch 0 240 370", "wait 0.8", "lift 0").TurnAway().Do("wait 0.1");
         Assert.Equal("1 / 2", GameRun.TextOf("WaveText"));
@@ -91,7 +91,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J28_CaptureCountsDownWhileInsideTheArea()
+    public void CaptureCountsDownWhileInsideTheArea()
     {
         var run = GameRun.Level(2, cheats: true).Do("touch 0 240 370", "wait 0.8", "lift 0").TurnAway().Do("wait 2");
         Assert.True(run.Refs.Panel_PointCapture.IsTimerEnabled);
@@ -113,7 +113,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J29_MinimapIconsFollowTheMinimapCamera()
+    public void MinimapIconsFollowTheMinimapCamera()
     {
         var run = GameRun.Level(0).TurnAway().Do("wait 0.1");
         var icons = run.Refs.MiniMapItemsContainer.GetComponentsInChildren<UIMinimapData>();
@@ -127,7 +127,7 @@ public class ObjectiveTests
     }
 
     [Fact]
-    public void J31_PauseStopsTimeAndShowsMissionsAndMap()
+    public void PauseStopsTimeAndShowsMissionsAndMap()
     {
         var run = GameRun.Level(0).TurnAway();
         run.Enemy("Crazy").GetDamage(1000);

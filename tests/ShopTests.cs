@@ -14,7 +14,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J11_ShopOpensOnlyOnceTheStoreAnswered()
+    public void ShopOpensOnlyOnceTheStoreAnswered()
     {
         var run = GameRun.Start().Do("wait 0.1", "click Button_Close", "click Button_Shop");
         Assert.True(run.PopUpShows(run.Message("NoProducts")));
@@ -28,7 +28,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J12_PagesByButtonsAndSwipe()
+    public void PagesByButtonsAndSwipe()
     {
         var run = Shop().Do("click Button_NextPage");
         var screen = run.Screen();
@@ -53,7 +53,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J13_ItemsShowTheProductTexts()
+    public void ItemsShowTheProductTexts()
     {
         var screen = Shop().Screen();
         Assert.Contains("Title: \"2500\"\n            Bonus: \"+250Bonus\"\n            Price: \"\"\n            Promo: \"Popular\"\n            PromoFlag: sprite=promo flag", screen);
@@ -61,7 +61,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J14_BuyCoinsIsDeclinedUnlessTheStoreApproves()
+    public void BuyCoinsIsDeclinedUnlessTheStoreApproves()
     {
         var run = Shop().Do("click Button_Buy 2", "wait 0.1");
         Assert.True(run.PopUpShows(run.Message("PaymentDeclined")));
@@ -85,7 +85,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J15_RestoreIsLoggedAsNotInitialisedOrNotSupported()
+    public void RestoreIsLoggedAsNotInitialisedOrNotSupported()
     {
         var log = new StringWriter();
         var console = Console.Out;
@@ -105,7 +105,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J16_CheatsNeedFourFingers()
+    public void CheatsNeedFourFingers()
     {
         var run = GameRun.Start().Do("wait 0.1", "click Button_Close", "wait 1", "click Button_Play", "click WeaponItem(Clone) 2", "click Button_Accept",
             "click Button_Back", "click Button_Shop", "click Button_Cheats");
@@ -130,7 +130,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J17_PanelsLogAnalyticsEvents()
+    public void PanelsLogAnalyticsEvents()
     {
         Shop().Do("click Button_Back", "click Button_Play", "click Button_Go");
         Assert.Equal(new[] { "Opened Panel: Shop", "Opened Panel: Weapons", "Opened Panel: Missions" }, Analytics.Events);

@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void J1_StartUpShowsLoadingThenMenu()
+    public void StartUpShowsLoadingThenMenu()
     {
         var run = GameRun.Start();
         Assert.Same(run.Refs, ReferenceController.Instance);
@@ -20,7 +20,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_TextsFollowTheSystemLanguage()
+    public void TextsFollowTheSystemLanguage()
     {
         var english = GameRun.Start().Do("wait 0.1");
         Assert.Contains("Text_Play: \"Play\"", english.Screen());
@@ -45,7 +45,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_LocalSaveIsWrittenAndRestored()
+    public void LocalSaveIsWrittenAndRestored()
     {
         var run = GameRun.Start().Do("wait 0.1");
         Assert.True(PlayerPrefs.HasKey("game_save"));
@@ -77,7 +77,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J4_RefusedSignInAlertsThenOffersLocalSaves()
+    public void RefusedSignInAlertsThenOffersLocalSaves()
     {
         var first = GameRun.Start().Do("wait 0.1");
         Assert.True(first.PopUpShows(first.Message("GPGSLoginFailed")));
@@ -94,7 +94,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J10_OnlyTheLatestDialogsActionRuns()
+    public void OnlyTheLatestDialogsActionRuns()
     {
         var run = GameRun.Start().Do("wait 0.1", "click Button_Close", "click Button_Play");
         run.Do("click WeaponItem(Clone) 2", "click WeaponItem(Clone) 3");
