@@ -95,7 +95,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 		}
 		else
 		{
-			((PlayGamesPlatform)PlayGamesPlatform.Instance).SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, new Action<SavedGameRequestStatus, ISavedGameMetadata>(OnSavedGameLoad));
+			PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameLoad);
 		}
 	}
 
@@ -108,7 +108,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 		// index instead of appending.
 		savedData.WeaponData = new List<WeaponSaveData>(new WeaponSaveData[referenceController.GameSave_ScriptableObject.Weapons.Count]);
 
-		((PlayGamesPlatform)PlayGamesPlatform.Instance).SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, new Action<SavedGameRequestStatus, ISavedGameMetadata>(OnSavedGameRead));
+		PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameRead);
 	}
 
 	private void OnSavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game)
@@ -143,7 +143,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 				var data = Encoding.UTF8.GetBytes(Serialization.Serialize(savedData));
 
-				((PlayGamesPlatform)PlayGamesPlatform.Instance).SavedGame.CommitUpdate(currentGame, updatedMetadata, data, OnSavedGameWritten);
+				PlayGamesPlatform.Instance.SavedGame.CommitUpdate(currentGame, updatedMetadata, data, OnSavedGameWritten);
 			}
 			catch (UnauthorizedAccessException e)
 			{
@@ -176,7 +176,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 
 	void LoadGameDataCloud()
 	{
-		((PlayGamesPlatform)PlayGamesPlatform.Instance).SavedGame.ReadBinaryData(currentGame, OnSavedGameDataRead);
+		PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(currentGame, OnSavedGameDataRead);
 	}
 
 	void LoadGameDataLocally()
@@ -236,7 +236,7 @@ public class GooglePlayServicesAndUnityAnalitycs : MonoBehaviour
 		{
 			try
 			{
-				string appliedData = System.Text.Encoding.UTF8.GetString(data);
+				string appliedData = Encoding.UTF8.GetString(data);
 
 				// An empty cloud file keeps the current in-memory values and does not overwrite
 				// them.
