@@ -35,7 +35,7 @@ public class AnimatedDamageDirection : MonoBehaviour
         toDirection.y = 0;
 
         // total angle
-        float totalAngle = 57.29578f * Mathf.Atan2(toDirection.x, -toDirection.z) + ReferenceController.Instance.Player_Transform_EnemyAimPoint.rotation.eulerAngles.y;
+        float totalAngle = Mathf.Rad2Deg * Mathf.Atan2(toDirection.x, -toDirection.z) + ReferenceController.Instance.Player_Transform_EnemyAimPoint.rotation.eulerAngles.y;
         
         directionImage.rectTransform.localRotation = Quaternion.Euler(0, 0, totalAngle);
     }

@@ -69,7 +69,7 @@ public class GameSave : ScriptableObject
 		for (int i = 0; i < Weapons.Count; i++) {
 			// After a reset only the first weapon stays unlocked, and every weapon returns to
 			// upgrade level 1.
-			Weapons[i].IsUnlocked = i > 0 ? false : true;
+			Weapons[i].IsUnlocked = i == 0;
 			Weapons[i].WeaponUpgradeLevel = 1;
 		}
 	}

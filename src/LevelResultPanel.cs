@@ -34,7 +34,7 @@ public class LevelResultPanel : MonoBehaviour
         gameObject.SetActive(true);
 
         // Logs, for example, "Level3: Win".
-        ReferenceController.Instance.GPGS_And_Analitycs.LogEvent("Level" + ReferenceController.Instance.CTR_Level.CurrentLevel.LevelIndex.ToString() + ": " + (result ? "Win" : "Fail"));
+        ReferenceController.Instance.GPGS_And_Analitycs.LogEvent("Level" + ReferenceController.Instance.CTR_Level.CurrentLevel.LevelIndex + ": " + (result ? "Win" : "Fail"));
     }
 
     public void OnBackButtonClick()

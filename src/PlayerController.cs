@@ -369,8 +369,7 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            float damage = Random.Range(WeaponDamage.x, WeaponDamage.y + 1);
-            return (int)damage;
+            return (int)Random.Range(WeaponDamage.x, WeaponDamage.y + 1);
         }
     }
 

@@ -325,7 +325,7 @@ public class UIController : MonoBehaviour
 			
 			// The reference point moves halfway toward the finger each frame, so a still finger
 			// stops turning the view within a few frames.
-			touch_StartPosition = Vector3.Lerp(touch_StartPosition, lookPosition, 0.5f);
+			touch_StartPosition = Vector2.Lerp(touch_StartPosition, lookPosition, 0.5f);
             
             if (referenceController.CTR_Camera.isSniperMode)
             {

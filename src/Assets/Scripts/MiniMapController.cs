@@ -43,7 +43,7 @@ namespace Assets.Scripts
 
             // Inactive children are included and then activated below, so pickups hidden after
             // being collected in an earlier run come back.
-            MapItemsList = referenceController.CTR_Level.Levels[referenceController.CTR_Level.CurrentLevel.LevelIndex].GetComponentsInChildren<MiniMapData>(true).ToList<MiniMapData>();
+            MapItemsList = referenceController.CTR_Level.Levels[referenceController.CTR_Level.CurrentLevel.LevelIndex].GetComponentsInChildren<MiniMapData>(true).ToList();
             foreach(MiniMapData itemData in MapItemsList)
             {
                 // initialize map data items

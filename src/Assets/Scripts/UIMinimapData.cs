@@ -49,7 +49,7 @@ namespace Assets.Scripts
             this.itemTransform = itemTransform;
             image.sprite = iconSprite;
             // Reads transform.parent, so the icon must already be parented.
-            parentCanvas = transform.parent.transform.GetComponent<RectTransform>();
+            parentCanvas = transform.parent.GetComponent<RectTransform>();
             isInited = true;
         }
     }
