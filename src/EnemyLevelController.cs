@@ -41,7 +41,7 @@ public class EnemyLevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// This function is called from InGameTriggers.cs in OnTriggerEnter()
+    /// This function is called from InGameTrigger.cs in OnTriggerEnter()
     /// </summary>
     public void Enemies_ActivatePatrolOnTrigger()
     {
@@ -55,7 +55,7 @@ public class EnemyLevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// This function is called from InGameTriggers.cs in OnTriggerEnter()
+    /// This function is called from InGameTrigger.cs in OnTriggerEnter()
     /// </summary>
     public void Enemies_ActivateWave()
     {
@@ -121,13 +121,13 @@ public class EnemyLevelController : MonoBehaviour
         for (int i = 0; i < amountToGenerate; i++)
         {
             //Spawn
-            Enemy wavenemy = Instantiate(GetRandomEnemyPrefab(), GetRandomEnemySpawn().position, Quaternion.identity);
+            Enemy waveEnemy = Instantiate(GetRandomEnemyPrefab(), GetRandomEnemySpawn().position, Quaternion.identity);
 
             //Init
-            Enemies_SetWaveStatus(wavenemy, true);
+            Enemies_SetWaveStatus(waveEnemy, true);
             // Enemies from every wave stay in this list until the level ends, so Enemies_ClearWave
             // can remove them all.
-            waveEnemies.Add(wavenemy);
+            waveEnemies.Add(waveEnemy);
             generatedWaveEnemies++;
         }
     }

@@ -124,11 +124,11 @@ public class EnemyShootLogic : MonoBehaviour
 
         if (Physics.Raycast(shootRay, out shootHit, gunRange, raycastMask))
         {
-            PlayerController playerHealth = shootHit.collider.GetComponent<PlayerController>();
+            PlayerController player = shootHit.collider.GetComponent<PlayerController>();
 
-            if (playerHealth)
+            if (player)
             {
-                playerHealth.GetDamage(CalculateShotDamage(), transform);
+                player.GetDamage(CalculateShotDamage(), transform);
             }
 
             enemyShotLineRender.SetPosition(1, shootHit.point);

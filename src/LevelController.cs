@@ -28,12 +28,12 @@ public class LevelController : MonoBehaviour
 
 		for (int i = 0; i < referenceController.LevelsData_ScriptableObject.Levels_DataList.Count; i++)
 		{
-			var typeLevelToAdd = referenceController.LevelsData_ScriptableObject.Levels_DataList[i];
+			var levelToAdd = referenceController.LevelsData_ScriptableObject.Levels_DataList[i];
 			// Levels with an index up to Level_Opened are open; with Level_Opened 2, levels 0, 1
 			// and 2 are open.
-			typeLevelToAdd.IsOpened = typeLevelToAdd.LevelIndex <= referenceController.GameSave_ScriptableObject.Level_Opened;
+			levelToAdd.IsOpened = levelToAdd.LevelIndex <= referenceController.GameSave_ScriptableObject.Level_Opened;
 
-			LevelsList.Add(typeLevelToAdd);
+			LevelsList.Add(levelToAdd);
 		}
 	}
 

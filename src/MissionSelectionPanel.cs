@@ -50,14 +50,14 @@ public class MissionSelectionPanel : MonoBehaviour {
     /// </summary>
     private void GenerateLevelItems() {
         for (int i = 0; i < ReferenceController.Instance.CTR_Level.LevelsList.Count; i++) {
-            MissionSelectionLevelItem levelObjective = Instantiate(levelItemPrefab, transform.position, Quaternion.identity);
-            levelObjective.transform.SetParent(levelItemContainer);
-            levelObjective.transform.localScale = Vector3.one;
+            MissionSelectionLevelItem levelItem = Instantiate(levelItemPrefab, transform.position, Quaternion.identity);
+            levelItem.transform.SetParent(levelItemContainer);
+            levelItem.transform.localScale = Vector3.one;
 
-            levelObjective.Init(ReferenceController.Instance.CTR_Level.LevelsList[i]);
-            levelObjective.ItemAction += OnLevelItemClick;
+            levelItem.Init(ReferenceController.Instance.CTR_Level.LevelsList[i]);
+            levelItem.ItemAction += OnLevelItemClick;
 
-            levelItems.Add(levelObjective);
+            levelItems.Add(levelItem);
         }
     }
 
@@ -87,8 +87,7 @@ public class MissionSelectionPanel : MonoBehaviour {
         }
 
         for (int i = 0; i < selectedLevel.LevelData.LevelMissions.Count; i++) {
-            LevelMission currentLevelMission = selectedLevel.LevelData.LevelMissions[i];
-            LevelObjectiveItems[i].Init(currentLevelMission);
+            LevelObjectiveItems[i].Init(selectedLevel.LevelData.LevelMissions[i]);
             LevelObjectiveItems[i].gameObject.SetActive(true);
         }
         nextButton.gameObject.SetActive(selectedLevel.LevelData.IsOpened);

@@ -41,14 +41,14 @@ public class WeaponSelectionPanel : MonoBehaviour {
     /// The clicked weapon is equipped even while it is locked. OnDisable falls back to weapon 0 if
     /// it is still locked then.
     /// </summary>
-    private void OnItemClick(WeaponSelectionItem weaponData) {
+    private void OnItemClick(WeaponSelectionItem weaponItem) {
         if (SelectedWeapon != null) {
             SelectedWeapon.ItemSelection(false);
         }
-        SelectedWeapon = weaponData;
+        SelectedWeapon = weaponItem;
         SelectedWeapon.ItemSelection(true);
 
-        referenceController.GameSave_ScriptableObject.WeaponEquip(weaponData.CurrentWeaponData.WeaponId);
+        referenceController.GameSave_ScriptableObject.WeaponEquip(weaponItem.CurrentWeaponData.WeaponId);
 
         if (!SelectedWeapon.IsUnlocked) {
             referenceController.Panel_PopUp.ShowDialog("Buy " + SelectedWeapon.CurrentWeaponData.WeaponName + " ? ", "Okay", "Close", BuyWeapon);

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Controllers
 
         private bool isReloading;
 
-        private WeaponData availableWeaponType;
+        private WeaponData currentWeaponData;
 
         private int weaponIndex;
 
@@ -61,7 +61,7 @@ namespace Assets.Scripts.Controllers
             // reload.
             if (reloadSlider.value == 0f)
             {
-                switch (availableWeaponType.WeaponName)
+                switch (currentWeaponData.WeaponName)
                 {
                     case "Mac-10":
                         weaponSoundName = SoundName.Reload_Mac10;
@@ -80,7 +80,7 @@ namespace Assets.Scripts.Controllers
 
             // Progress grows by deltaTime / ReloadTime each frame; a ReloadTime of 2 fills the bar
             // in 2 seconds.
-            sliderLerpControl += Time.deltaTime / availableWeaponType.ReloadTime;
+            sliderLerpControl += Time.deltaTime / currentWeaponData.ReloadTime;
             reloadSlider.value = Mathf.Lerp(reloadSlider.minValue, reloadSlider.maxValue, sliderLerpControl);
 
             if (reloadSlider.value > 0.25f)
@@ -94,18 +94,17 @@ namespace Assets.Scripts.Controllers
 
             // Enough reserve refills the clip fully; otherwise the whole reserve moves into the
             // clip and it stays partly empty.
-            if (availableWeaponType.BulletsAmount >= availableWeaponType.UsedBulletsAtClip)
+            if (currentWeaponData.BulletsAmount >= currentWeaponData.UsedBulletsAtClip)
             {
-                availableWeaponType.BulletsAmount -= availableWeaponType.UsedBulletsAtClip;
-                availableWeaponType.UsedBulletsAtClip = 0;
+                currentWeaponData.BulletsAmount -= currentWeaponData.UsedBulletsAtClip;
+                currentWeaponData.UsedBulletsAtClip = 0;
             }
             else
             {
-                if (availableWeaponType.BulletsAmount < availableWeaponType.BulletsClipAmount)
+                if (currentWeaponData.BulletsAmount < currentWeaponData.BulletsClipAmount)
                 {
-                    var buf = availableWeaponType.UsedBulletsAtClip;
-                    availableWeaponType.UsedBulletsAtClip = buf - availableWeaponType.BulletsAmount;
-                    availableWeaponType.BulletsAmount = availableWeaponType.BulletsAmount - availableWeaponType.BulletsAmount;
+                    currentWeaponData.UsedBulletsAtClip -= currentWeaponData.BulletsAmount;
+                    currentWeaponData.BulletsAmount = 0;
                 }
             }
 
@@ -128,16 +127,16 @@ namespace Assets.Scripts.Controllers
         private void SetBulletsValues()
         {
             bulletsAmountText.text =
-                $"{availableWeaponType.BulletsClipAmount - availableWeaponType.UsedBulletsAtClip} / {availableWeaponType.BulletsAmount}";
+                $"{currentWeaponData.BulletsClipAmount - currentWeaponData.UsedBulletsAtClip} / {currentWeaponData.BulletsAmount}";
         }
 
         private void SetWeaponAim()
         {
-            playerUsualAim.sprite = availableWeaponType.WeaponAimSprite;
-            playerSniperAim.sprite = availableWeaponType.WeaponAimSprite;
+            playerUsualAim.sprite = currentWeaponData.WeaponAimSprite;
+            playerSniperAim.sprite = currentWeaponData.WeaponAimSprite;
         }
 
-        public void WeaponSetup(WeaponData selectedWeaponType)
+        public void WeaponSetup(WeaponData selectedWeaponData)
         {
             // Only the model at the saved Weapon_Equipped index is shown, whatever weapon is
             // passed in.
@@ -148,14 +147,14 @@ namespace Assets.Scripts.Controllers
 
             }
 
-            availableWeaponType = selectedWeaponType;
+            currentWeaponData = selectedWeaponData;
             // Ammo is reset from the Initial values each time a weapon is set up, so counts from
             // an earlier level are not kept.
-            availableWeaponType.BulletsAmount = selectedWeaponType.InitialBulletsAmount;
-            availableWeaponType.BulletsClipAmount = selectedWeaponType.InitialBulletsClipAmount;
-            availableWeaponType.UsedBulletsAtClip = selectedWeaponType.InitialUsedBulletsAtClip;
+            currentWeaponData.BulletsAmount = selectedWeaponData.InitialBulletsAmount;
+            currentWeaponData.BulletsClipAmount = selectedWeaponData.InitialBulletsClipAmount;
+            currentWeaponData.UsedBulletsAtClip = selectedWeaponData.InitialUsedBulletsAtClip;
 
-            ReferenceController.Instance.CTR_Player.Player_SetWeapon(availableWeaponType);
+            ReferenceController.Instance.CTR_Player.Player_SetWeapon(currentWeaponData);
 
             SetWeaponAim();
             SetBulletsValues();
@@ -165,22 +164,22 @@ namespace Assets.Scripts.Controllers
 
         public bool IsEnoughBullets()
         {
-            return availableWeaponType.BulletsClipAmount - availableWeaponType.UsedBulletsAtClip > 0;
+            return currentWeaponData.BulletsClipAmount - currentWeaponData.UsedBulletsAtClip > 0;
         }
 
         public bool IsCanBeReloaded()
         {
-            return (availableWeaponType.UsedBulletsAtClip != 0) && (availableWeaponType.BulletsAmount > 0);
+            return (currentWeaponData.UsedBulletsAtClip != 0) && (currentWeaponData.BulletsAmount > 0);
         }
 
         public void DecreaseBulletsAmount()
         {
-            availableWeaponType.UsedBulletsAtClip++;
+            currentWeaponData.UsedBulletsAtClip++;
 
             // Firing the last round in the clip starts a reload automatically when reserve ammo
             // remains.
-            if ((availableWeaponType.BulletsClipAmount == availableWeaponType.UsedBulletsAtClip) &&
-                (availableWeaponType.BulletsAmount > 0))
+            if ((currentWeaponData.BulletsClipAmount == currentWeaponData.UsedBulletsAtClip) &&
+                (currentWeaponData.BulletsAmount > 0))
                 ReferenceController.Instance.CTR_UI.Player_Reload();
 
             SetBulletsValues();
@@ -189,17 +188,17 @@ namespace Assets.Scripts.Controllers
         public void PickUpAmmo(int amount)
         {
             // Reserve is capped at MaxBulletsAmount, e.g. 80 + 40 with a max of 100 gives 100.
-            if (availableWeaponType.BulletsAmount + amount > availableWeaponType.MaxBulletsAmount)
+            if (currentWeaponData.BulletsAmount + amount > currentWeaponData.MaxBulletsAmount)
             {
-                availableWeaponType.BulletsAmount = availableWeaponType.MaxBulletsAmount;
+                currentWeaponData.BulletsAmount = currentWeaponData.MaxBulletsAmount;
             }
             else
             {
-                availableWeaponType.BulletsAmount += amount;
+                currentWeaponData.BulletsAmount += amount;
             }
 
             // If the clip was empty, picking up ammo starts the reload that could not run before.
-            if (availableWeaponType.BulletsClipAmount == availableWeaponType.UsedBulletsAtClip)
+            if (currentWeaponData.BulletsClipAmount == currentWeaponData.UsedBulletsAtClip)
                 ReferenceController.Instance.CTR_UI.Player_Reload();
 
             SetBulletsValues();
