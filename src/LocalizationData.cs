@@ -103,7 +103,7 @@ public class LocalizationData : ScriptableObject
 
         // Also finds inactive Text objects; texts are matched by GameObject name, not by their
         // content.
-        var textAssets = Resources.FindObjectsOfTypeAll<Text>();
+        var allTexts = Resources.FindObjectsOfTypeAll<Text>();
 
         for (int i = 0; i < TranslationLanguages.Count; i++)
         {
@@ -112,7 +112,7 @@ public class LocalizationData : ScriptableObject
 
             for (int j = 0; j < TranslationLanguages[i].TranslationValues.Count; j++)
             {
-                var texts = textAssets.Where(c => c.name == TranslationKeys[j].Key).ToArray();
+                var texts = allTexts.Where(c => c.name == TranslationKeys[j].Key).ToArray();
 
                 foreach (var text in texts)
                 text.text = TranslationLanguages[i].TranslationValues[j].Value;
